@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Coin : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    /// <summary>
+    /// Any collider entering the trigger collects the coin for 5 points.
+    /// </summary>
+    void OnTriggerEnter(Collider other)
+    {
+        CoinManager.instance.Destory();
+        Jump.instance.gamePoint += 5;
+    }
+}
