@@ -59,6 +59,7 @@ public class UIJumpEndPopup : MonoBehaviour {
 			ShowOptions option = new ShowOptions ();
 			option.resultCallback = Jump.HandleShowResult;
 			Advertisement.Show ("rewardedVideo", option);
+			GetComponent<Popup>().Close();
 		}
 	}
 }

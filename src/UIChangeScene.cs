@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class UIChangeScene : MonoBehaviour {
+
+	public string sceneName;
+
+	public void LoadScene() {
+		SceneManager.LoadScene(sceneName);
+	}
+}
