@@ -85,38 +85,28 @@ namespace UnityEngine.UI
         public UnityEvent onClick = new UnityEvent();
     }
 
-    public class InputField : Selectable
+    /// <summary>A control whose value change (only a change) calls onValueChanged.</summary>
+    public class ValueControl<T> : Selectable
     {
-        [SerializeField] string current = "";
-        public UnityEvent<string> onValueChanged = new UnityEvent<string>();
+        [SerializeField] protected T current;
+        public UnityEvent<T> onValueChanged = new UnityEvent<T>();
 
-        public string text
+        protected void Set(T value)
         {
-            get => current;
-            set
-            {
-                if (current == value) return;
-                current = value;
-                onValueChanged.Invoke(value);
-            }
+            if (Equals(current, value)) return;
+            current = value;
+            onValueChanged.Invoke(value);
         }
     }
 
-    public class Slider : Selectable
+    public class InputField : ValueControl<string>
     {
-        [SerializeField] float current;
-        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        public string text { get => current; set => Set(value); }
+    }
 
-        public float value
-        {
-            get => current;
-            set
-            {
-                if (current == value) return;
-                current = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+    public class Slider : ValueControl<float>
+    {
+        public float value { get => current; set => Set(value); }
     }
 }
 

@@ -58,7 +58,6 @@ namespace UnityEngine
             {
                 Object o when map.TryGetValue(o, out var c) => c,
                 Events.UnityEventBase e => e.Clone(Map),
-                Object[] a => a.Select(Map).ToArray().CastTo(a.GetType().GetElementType()),
                 _ => v
             };
             for (var t = src.GetType(); t != typeof(Component); t = t.BaseType)
@@ -77,16 +76,6 @@ namespace UnityEngine
             var t = (o as GameObject ?? ((Component)o).gameObject).transform;
             while (t.parent) t = t.parent;
             t.gameObject.keep = true;
-        }
-    }
-
-    static class ArrayCast
-    {
-        public static Array CastTo(this object[] items, Type element)
-        {
-            var a = Array.CreateInstance(element, items.Length);
-            Array.Copy(items, a, items.Length);
-            return a;
         }
     }
 

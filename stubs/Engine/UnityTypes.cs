@@ -22,11 +22,9 @@ namespace UnityEngine
         public static Vector3 operator /(Vector3 a, float f) => new Vector3(a.x / f, a.y / f, a.z / f);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-        public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-
         public void Normalize()
         {
-            float m = magnitude;
+            float m = MathF.Sqrt(x * x + y * y + z * z);
             if (m > 0) this = this / m;
         }
 
