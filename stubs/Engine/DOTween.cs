@@ -78,20 +78,20 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Tweener Move(Transform tr, float duration, Func<Vector3> from, Func<Vector3, float, Vector3> at) =>
-            DOTween.Run(tr, duration, () => { Vector3 start = from(); return f => tr.position = at(start, f); });
+        static Tweener Move(Transform tr, float duration, Func<Vector3, float, Vector3> at) =>
+            DOTween.Run(tr, duration, () => { Vector3 start = tr.position; return f => tr.position = at(start, f); });
 
         public static Tweener DOMove(this Transform tr, Vector3 to, float duration) =>
-            Move(tr, duration, () => tr.position, (s, f) => Vector3.Lerp(s, to, f));
+            Move(tr, duration, (s, f) => Vector3.Lerp(s, to, f));
 
         public static Tweener DOMoveX(this Transform tr, float x, float duration) =>
-            Move(tr, duration, () => tr.position, (s, f) => new Vector3(Mathf.Lerp(s.x, x, f), tr.position.y, tr.position.z));
+            Move(tr, duration, (s, f) => new Vector3(Mathf.Lerp(s.x, x, f), tr.position.y, tr.position.z));
 
         public static Tweener DOMoveY(this Transform tr, float y, float duration) =>
-            Move(tr, duration, () => tr.position, (s, f) => new Vector3(tr.position.x, Mathf.Lerp(s.y, y, f), tr.position.z));
+            Move(tr, duration, (s, f) => new Vector3(tr.position.x, Mathf.Lerp(s.y, y, f), tr.position.z));
 
         public static Tweener DOJump(this Transform tr, Vector3 to, float power, int jumps, float duration) =>
-            Move(tr, duration, () => tr.position, (s, f) => Vector3.Lerp(s, to, f) + Vector3.up * power * Mathf.Abs(Mathf.Sin(f * Mathf.PI * jumps)));
+            Move(tr, duration, (s, f) => Vector3.Lerp(s, to, f) + Vector3.up * power * Mathf.Abs(Mathf.Sin(f * Mathf.PI * jumps)));
 
         public static Tweener DOLocalMoveY(this Transform tr, float y, float duration) =>
             DOTween.Run(tr, duration, () =>
