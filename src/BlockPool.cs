@@ -56,6 +56,7 @@ public class BlockPool : MonoBehaviour
         blockDist = curBlock.z - prevBlockZ;
         block.parent = startPosition.transform;
         block.localPosition = curBlock;
+        curBlock.y -= 10;
         block.localScale = new Vector3(1, 0.5f, 1);
         curBlockW = block.position;
 

@@ -93,7 +93,7 @@ public class DataManager : MonoBehaviour
 
     public bool todayPoint(int point)
     {
-        int todayPoint = PlayerPrefs.GetInt(System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString(), 0);
+        int todayPoint = PlayerPrefs.GetInt(System.DateTime.Now.ToString("yyyyMMdd"), 0);
 
         if (todayPoint >= 300)
         {//이미 300포인트까지했으니까 셀 필요 없다
@@ -106,7 +106,7 @@ public class DataManager : MonoBehaviour
             {
                 uPoint = 300;
             }
-            PlayerPrefs.SetInt(System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString(), uPoint);//일단 이건 사라지지 않게	
+            PlayerPrefs.SetInt(System.DateTime.Now.ToString("yyyyMMdd"), uPoint);//일단 이건 사라지지 않게	
 
             return true;
         }

@@ -126,7 +126,7 @@ public class Jump : MonoBehaviour
             curPos.z +=  90;
             curTile.transform.position = curPos;
 
-            dist = 30;
+            dist += 30;
             titleCount++;
 
             if(titleCount == 3)

@@ -15,19 +15,19 @@ public class UIFadeInOut : MonoBehaviour
 
 	IEnumerator Start()
 	{
-		Dictionary<string, float> colors = new Dictionary<string, float>();
+		Dictionary<Graphic, float> colors = new Dictionary<Graphic, float>();
 		var uis = GetComponentsInChildren<Graphic>();
 
 		//모든 자식 알파 0
 		foreach(var ui in uis)
 		{
-			colors[ui.name] = ui.color.a;
+			colors[ui] = ui.color.a;
 			ui.DOFade(0, 0);
 		}
 
 		//자신도 알파값 0
 		Graphic root = GetComponent<Graphic>();
-		colors[root.name] = root.color.a;
+		colors[root] = root.color.a;
 		root.DOFade(0, 0);  
 
 		yield return new WaitForEndOfFrame();
@@ -35,10 +35,10 @@ public class UIFadeInOut : MonoBehaviour
 		//모든 자식들의 알파값을 원래 값으로 복귀
 		foreach(var ui in uis)
 		{
-			ui.DOFade(colors[ui.name], fadeinTime / 2).SetDelay(delayTime);
+			ui.DOFade(colors[ui], fadeinTime / 2).SetDelay(delayTime);
 		}
 
-		root.DOFade(colors[root.name], fadeinTime / 2).SetDelay(delayTime);
+		root.DOFade(colors[root], fadeinTime / 2).SetDelay(delayTime);
 	}
 
 	public void FadeOut(float time)

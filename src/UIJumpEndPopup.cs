@@ -54,12 +54,15 @@ public class UIJumpEndPopup : MonoBehaviour {
 		okButton.interactable = false;
 		cancelButton.interactable = false;
 
-		// When no ad is ready nothing is shown and both buttons stay disabled.
+		// When no ad is ready nothing is shown and both buttons come back on.
 		if (Advertisement.IsReady ("rewardedVideo")) {
 			ShowOptions option = new ShowOptions ();
 			option.resultCallback = Jump.HandleShowResult;
 			Advertisement.Show ("rewardedVideo", option);
 			GetComponent<Popup>().Close();
+		} else {
+			okButton.interactable = true;
+			cancelButton.interactable = true;
 		}
 	}
 }

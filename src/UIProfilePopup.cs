@@ -53,6 +53,7 @@ public class UIProfilePopup : MonoBehaviour {
 
 	void SelectAvatar(Button bt)
 	{
+		bt.onClick.RemoveAllListeners();
 		bt.onClick.AddListener(()=>{
 			DataManager.instance.profile = int.Parse(bt.name);
 			avater.sprite = allSprite[DataManager.instance.profile];

@@ -44,6 +44,7 @@ public class UIStartGamePopup : MonoBehaviour
         {
             if (recv["result"]["user"] == null)
             {
+                startButton.interactable = true;
                 return;
             }
 

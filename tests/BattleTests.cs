@@ -42,7 +42,7 @@ public class BattleTests
     {
         EngineLoop.Reset();
         var data = new GameObject("DataManager", typeof(DataManager)).GetComponent<DataManager>();
-        string today = DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+        string today = DateTime.Now.ToString("yyyyMMdd");
         PlayerPrefs.SetInt(today, 285);
         Assert.True(data.todayPoint(10));
         Assert.True(data.todayPoint(10));

@@ -41,6 +41,8 @@ public class JumpTests
             points += jumps * Mathf.RoundToInt(BlockPool.instance.blockDist) / 2;
             Assert.Equal(points.ToString(), game.Text("Point"));
             Assert.Equal(camera, Camera.main.transform.position.z, 3);
+            // Each new block drops in from 10 above the height it lands on, 1.5.
+            Assert.Equal(11.5f, BlockPool.instance.curBlockW.y, 3);
         }
         Assert.Equal(2, GameObject.Find("Blocks").transform.childCount);
     }
@@ -80,5 +82,15 @@ public class JumpTests
         Land(game);
         Assert.False(global::Jump.instance.isDie);
         Assert.True(global::Jump.instance.gamePoint > points);
+    }
+
+    [Fact]
+    public void Retry_WithNoAdReady_LeavesThePopupWithBothButtonsOn()
+    {
+        using var game = PlayAndMiss();
+        UnityEngine.Advertisements.Advertisement.ready = false;
+        game.Do("click Retry");
+        Assert.True(game.Get<Button>("Retry").interactable);
+        Assert.True(game.Get<Button>("Exit").interactable);
     }
 }

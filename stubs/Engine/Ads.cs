@@ -1,6 +1,6 @@
 // Stand-ins for the ad services, not the services: Google Mobile Ads (GoogleMobileAds.Api), whose
 // banner keeps shown or hidden, and Unity Ads (UnityEngine.Advertisements), whose rewarded ad is
-// always ready and reports Finished. Each logs what it does.
+// ready (a test may set it not) and reports Finished. Each logs what it does.
 using System;
 using UnityEngine;
 
@@ -60,7 +60,9 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady(string placementId) => true;
+        public static bool ready = true;
+
+        public static bool IsReady(string placementId) => ready;
 
         public static void Show(string placementId, ShowOptions options)
         {

@@ -327,6 +327,7 @@ namespace UnityEngine
             PlayerPrefs.values.Clear();
             Random.rng = new System.Random(1);
             nextScene = null;
+            Advertisements.Advertisement.ready = true;
         }
 
         static void Load()
