@@ -19,7 +19,7 @@ public class Jump : MonoBehaviour
     /// <summary>
     /// Index of the next ground tile to move ahead; cycles through 0, 1 and 2.
     /// </summary>
-    int titleCount = 0;
+    int tileIndex = 0;
     /// <summary>
     /// Distance travelled since the last tile moved; each tile moves once per 30 units.
     /// </summary>
@@ -119,7 +119,7 @@ public class Jump : MonoBehaviour
 
         if(dist <= 0 && tileFlag)
         {
-            GameObject curTile = tiles[titleCount];
+            GameObject curTile = tiles[tileIndex];
             Vector3 curPos = curTile.transform.position;
             // Three tiles each 30 apart; moving the oldest by 90 puts it in front of the other
             // two.
@@ -127,11 +127,11 @@ public class Jump : MonoBehaviour
             curTile.transform.position = curPos;
 
             dist += 30;
-            titleCount++;
+            tileIndex++;
 
-            if(titleCount == 3)
+            if(tileIndex == 3)
             {
-                titleCount = 0;
+                tileIndex = 0;
             }
         }
         jumpSuccessCount++;
