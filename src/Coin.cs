@@ -12,7 +12,7 @@ public class Coin : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
-        CoinManager.instance.Destory();
+        CoinManager.instance.Destroy();
         Jump.instance.gamePoint += 5;
     }
 }

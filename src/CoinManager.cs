@@ -24,7 +24,7 @@ public class CoinManager : MonoBehaviour
     /// <summary>
     /// Shrinks the coin away and removes the blast effect when the shrink ends.
     /// </summary>
-    public void Destory()
+    public void Destroy()
     {
 
         GameObject boom = Instantiate(Resources.Load("MoneyCoinBlast")) as GameObject;
