@@ -45,12 +45,12 @@ public class DataManager : MonoBehaviour
         JSONObject message = new JSONObject();
         message["id"] = "rank";
         message["command"] = "my";
-        Send(message, (JSONNode recv2) =>
+        Send(message, (JSONNode recv) =>
         {
             myRanking = 0;
-            if(recv2["result"] != null)
+            if(recv["result"] != null)
             {
-                myRanking = recv2["result"]["score"].AsInt == 0 ? 0 : recv2["result"]["rank"].AsInt + 1;
+                myRanking = recv["result"]["score"].AsInt == 0 ? 0 : recv["result"]["rank"].AsInt + 1;
             }
             isLogin = true;
         });
