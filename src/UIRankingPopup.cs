@@ -46,7 +46,7 @@ public class UIRankingPopup : MonoBehaviour {
 				// The server list alternates account and score, so entries are read in pairs; a
 				// list of 6 items gives 3 players.
 				for (int i = 0; i < list.Count; i += 2) {
-					RequestUser2 ((string)list [i], int.Parse((string)list [i + 1]));
+					RequestPrevWeekUser (list [i], int.Parse(list [i + 1]));
 				}
 			});
 		}
@@ -70,7 +70,7 @@ public class UIRankingPopup : MonoBehaviour {
 				// have been added.
 				maxSize = list.Count / 2;
 				for (int i = 0; i < list.Count; i += 2) {
-					RequestUser ((string)list [i], int.Parse((string)list [i + 1]));
+					RequestUser (list [i], int.Parse(list [i + 1]));
 				}
 			}
 		});
@@ -82,7 +82,7 @@ public class UIRankingPopup : MonoBehaviour {
 		instance = null;
 	}
 
-	void RequestUser2 (string account, int score) {
+	void RequestPrevWeekUser (string account, int score) {
 		JSONObject send = new JSONObject ();
 		send ["id"] = "user";
 		send ["command"] = "get";
