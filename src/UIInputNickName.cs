@@ -14,7 +14,7 @@ public class UIInputNickName : MonoBehaviour {
 	void Start () {
 		button.interactable = false;
 		input.onValueChanged.AddListener((text)=>{
-			button.interactable = input.text.Length != 0 ? true : false;
+			button.interactable = input.text.Length != 0;
 		});
 	}
 

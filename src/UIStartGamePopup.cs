@@ -15,7 +15,7 @@ public class UIStartGamePopup : MonoBehaviour
 
     void Start()
     {
-        buyItem.interactable = DataManager.instance.gold >= 300 ? true : false;
+        buyItem.interactable = DataManager.instance.gold >= 300;
         if(DataManager.instance.attackItemCount > 0)
         {
             buyItem.interactable = false;
