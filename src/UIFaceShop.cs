@@ -21,27 +21,27 @@ public class UIFaceShop : MonoBehaviour {
 
 	void ChangeFace(Button bt) {
 		Text value = bt.transform.Find ("Value").GetComponent<Text> ();
-		Sprite itemName = bt.transform.GetChild (0).GetComponent<Image> ().sprite;
+		Sprite itemSprite = bt.transform.GetChild (0).GetComponent<Image> ().sprite;
 		value.text = "500";
-		if (DataManager.instance.haveItem (itemName.name)) {
+		if (DataManager.instance.haveItem (itemSprite.name)) {
 			value.text = "own";
 		}
 
-		if (DataManager.instance.isEquip (DataManager.instance.avatar, "face", itemName.name)) {
+		if (DataManager.instance.isEquip (DataManager.instance.avatar, "face", itemSprite.name)) {
 			value.text = "wear";
 		}
 
 		// Cleared first so repeated SetData calls leave one handler per button.
 		bt.onClick.RemoveAllListeners ();
 		bt.onClick.AddListener (delegate() {
-			UIShop.instance.faceResName = itemName.name;
+			UIShop.instance.faceResName = itemSprite.name;
 			UIShop.instance.SetBuyButton (UIShop.instance.faceResName, value.text);
-			UIShop.instance.ChangeFace (itemName.name);
-			UIShop.instance.itemName = itemName.name;
+			UIShop.instance.ChangeFace (itemSprite.name);
+			UIShop.instance.itemName = itemSprite.name;
 			UIShop.instance.itemSelectText = value;
 
-			if(DataManager.instance.haveItem(itemName.name)) {
-				UIShop.instance.Equip(itemName.name);
+			if(DataManager.instance.haveItem(itemSprite.name)) {
+				UIShop.instance.Equip(itemSprite.name);
 			}
 		});
 	}
